@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SquashBoulder : MonoBehaviour {
+
+	public Boulder boulder;
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+
+	void OnTriggerEnter() 
+	{
+	}
+
+}
