@@ -114,7 +114,7 @@ public class Game : MonoBehaviour {
 		}
 		
 		//if you take too long, you'll die - I'm so evil
-		if(timer > maxTime)
+		if(gameIsPlaying && timer > maxTime)
 		{
 			GameOver();
 		}
