@@ -30,6 +30,7 @@ public class Boulder : MonoBehaviour {
 		GA.API.Design.NewEvent("Boulder Travelled:0 Meters");
 		rb = gameObject.GetComponent<Rigidbody>();
 		game = FindObjectOfType<Game>();
+		oldPosition = transform.position;
 		audio.volume = 1;
 		wallCollisionAudio = gameObject.AddComponent<AudioSource>();
 		damageAudio = gameObject.AddComponent<AudioSource>();
