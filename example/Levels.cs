@@ -22,7 +22,7 @@ public static class Levels
 		flame.AddComponent<Flame>();
 
 		flameLine = Make("Flame Line", null, new Vector3());
-		flameLine.AddComponent<Rigidbody>().useGravity = false;
+		flameLine.AddComponent<Rigidbody>();
 		flameLine.AddComponent<BoxCollider>();
 		FlameLine line = flameLine.AddComponent<FlameLine>();
 		line.flame = flame;

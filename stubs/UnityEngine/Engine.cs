@@ -48,7 +48,7 @@ namespace UnityEngine
 		static void Send (string message)
 		{
 			foreach (MonoBehaviour b in Live<MonoBehaviour>())
-				if (b.enabled && b.started && !b.gameObject.destroyed)
+				if (b.enabled && b.started)
 					b.Call(message);
 		}
 
