@@ -323,13 +323,14 @@ public class Jobs
 	{
 		Play();
 		Spikes spikes = Object.FindObjectOfType<Spikes>();
+		void Stay (float seconds) => RunUntil(() => { Levels.Contacts(boulder); return false; }, seconds);
 		Place(spikes.transform.position + new Vector3(0, 0.5f, 0));
-		RunUntil(() => { Levels.Contacts(boulder); return false; }, 0.1f);
+		Stay(0.1f);
 		Assert.True(spikes.spikeAnimator.GetBool("Attack"));
-		RunUntil(() => { Levels.Contacts(boulder); return false; }, 0.9f);
+		Stay(0.9f);
 		Assert.Equal(92, game.health);
 		Assert.False(spikes.spikeAnimator.GetBool("Attack"));
-		RunUntil(() => { Levels.Contacts(boulder); return false; }, 1.2f);
+		Stay(1.2f);
 		Assert.Equal(84, game.health);
 
 		Place(Object.FindObjectOfType<SpikeAttack>().transform.position + new Vector3(0, 0.5f, 0));

@@ -111,7 +111,6 @@ namespace UnityEngine
 
 		static void Remove (GameObject go)
 		{
-			go.destroyed = true;
 			scene.Remove(go);
 			routines.RemoveAll(r => r.owner.gameObject == go);
 			invokes.RemoveAll(i => i.owner.gameObject == go);

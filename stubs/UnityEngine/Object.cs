@@ -81,7 +81,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform;
 		public bool activeSelf = true;
-		internal bool destroyed;
 		internal List<Component> components = new List<Component>();
 
 		public GameObject (string name = "New Game Object")
