@@ -176,6 +176,7 @@ public class Enemy : MonoBehaviour {
 					stunTimer += Time.deltaTime;
 
 					StopCoroutine("MeleeAttack");
+					StopCoroutine("RangedAttack");
 					StopCoroutine("Flee");
 
 					stunObject.SetActive(true);
@@ -303,6 +304,7 @@ public class Enemy : MonoBehaviour {
 			if (squaredDistanceFromBoulder > fleeRange)
 			{
 				IdleState();
+				yield break;
 			}
 	 	}
 	}

@@ -299,7 +299,8 @@ public class Game : MonoBehaviour {
 	{
 		while(true)
 		{
-			if(Input.GetButtonDown("Jump"))
+			//no pausing once the round is won or lost
+			if(Input.GetButtonDown("Jump") && !win && health > 0 && timer <= maxTime)
 			{
 				if(paused) 
 				{

@@ -188,6 +188,11 @@ public class Jobs
 		Run(4.1f);
 		Assert.Equal("orc_idle", orc.mesh.animation.playing);
 		Assert.Empty(Object.FindObjectsOfType<StunParticles>());
+
+		Enemy dragon = Find(Enemy.EnemyType.Dragon);
+		Near(dragon, 0, -6, "dragon_laugh");
+		dragon.Hit(new Vector3(3, 0, 0));
+		Assert.False(RunUntil(() => Object.FindObjectOfType<FlameLine>() != null, 4));
 	}
 
 	[Fact]
@@ -249,6 +254,10 @@ public class Jobs
 		Assert.False(hud.pausedButtons.activeSelf);
 		Assert.Equal("Level 2", hud.tempNextLevelName.text);
 		Assert.Equal(new[] { "Win Time:1:0", "Win:Dungeon 1" }, events.TakeLast(2));
+		Input.Press("Jump");
+		Engine.Frame();
+		Assert.True(hud.winButtons.activeSelf);
+		Assert.False(game.paused);
 	}
 
 	[Fact]
@@ -266,6 +275,7 @@ public class Jobs
 		Assert.True(agent.destination.x < ghost.transform.position.x);
 		Place(new Vector3(-28, 0.5f, -28));
 		Assert.True(RunUntil(() => ghost.mesh.animation.playing == "ghost_idle", 1.5f));
+		Assert.False(RunUntil(() => (agent.destination - ghost.transform.position).magnitude > 3, 3));
 
 		Near(orc, 1, 0, "orc_attack_repeatedly");
 		Assert.Equal("orc attack", orc.audio.clip.name);
@@ -376,6 +386,10 @@ public class Jobs
 		Assert.False(hud.pausedButtons.activeSelf);
 		Assert.Equal((0f, true, false), (Time.timeScale, game.paused, game.gameIsPlaying));
 		Assert.Equal(new[] { "Death Location (0.0, 0.5, 0.0)", "Game Over Time:1:0", "Game Over Enemies Left:1:4" }, events.TakeLast(3));
+		Input.Press("Jump");
+		Engine.Frame();
+		Assert.True(hud.paused.activeSelf && hud.gameOverButtons.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
 	}
 
 	[Fact]
