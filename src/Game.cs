@@ -5,9 +5,9 @@ using System.Collections.Generic;
 public class Game : MonoBehaviour {
 	
 	//variables to help with the directional arrow
-	private bool finished1;
-	private bool finished2;
-	private bool finishedBoth;
+	private static bool finished1;
+	private static bool finished2;
+	private static bool finishedBoth;
 	private Enemy[] enemies;
 	public Enemy nearestEnemy;
 	

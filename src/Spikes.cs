@@ -75,7 +75,7 @@ public class Spikes : MonoBehaviour {
 			yield return new WaitForSeconds(0.42f);
 			canHurt = false;
 			yield return new WaitForSeconds(0.1f);
-			attackCycleComplete = true;
 		}
+		attackCycleComplete = true;
 	}
 }

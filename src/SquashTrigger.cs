@@ -22,6 +22,8 @@ public class SquashTrigger : MonoBehaviour {
 	}
 
 	void OnTriggerExit (Collider collider) {
-		enemy.ColliderEnabled(false);
+		if(collider.tag == "Player") {
+			enemy.ColliderEnabled(false);
+		}
 	}
 }
