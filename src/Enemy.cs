@@ -337,7 +337,7 @@ public class Enemy : MonoBehaviour {
 			{
 				yield return new WaitForSeconds(0.833333333333333f);
 				MeleeAttackDamage(attackDamage);
-				yield return new WaitForSeconds(0.083333336f);
+				yield return new WaitForSeconds(0.083333333333333f);
 				MeleeAttackDamage(attackDamage);
 			}
 			yield return new WaitForSeconds(attack.length + 0.5f);

@@ -15,8 +15,8 @@ public class Spikes : MonoBehaviour {
 
 
 	void Awake () {
-		game = FindObjectOfType<Game>()as Game;
-		boulder = FindObjectOfType<Boulder>()as Boulder;
+		game = FindObjectOfType<Game>();
+		boulder = FindObjectOfType<Boulder>();
 	}
 
 	void OnTriggerEnter (Collider other) 
